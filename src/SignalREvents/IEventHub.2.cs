@@ -5,7 +5,7 @@ namespace SignalREvents
     /// <summary>
     /// Базовый интерфейс для SignalR-хабов, содержащий команды клиенту.
     /// </summary>
-    public interface IEventHub
+    public partial interface IEventHub
     {
         /// <summary>
         /// Отправить событие.

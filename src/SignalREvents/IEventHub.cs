@@ -7,7 +7,7 @@ namespace SignalREvents
     /// Calls the hub makes on connected clients through the typed context. SignalR dispatches them
     /// by method name, so the names must match the client-side handlers.
     /// </summary>
-    public interface IEventHub
+    public partial interface IEventHub
     {
         #region Interface Methods
 
