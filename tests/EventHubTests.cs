@@ -44,10 +44,12 @@ namespace SignalREvents.Tests
         #region Tests
 
         [Fact]
-        public void ConnectAsksForTheGuidAndFailedCallsAreServedOn()
+        public void ConnectAsksForTheGuidDisconnectLeavesTheListAndFailedCallsAreServedOn()
         {
-            Assert.Equal(new[] { Request("c1") },
-                Run("c1 Nope", "c1 SendConnectionGuid no-guid", "c1 connect", "c1 reconnect", "c1 disconnect"));
+            Guid paired = Guid.NewGuid();
+            Assert.Equal(new[] { Request("c1"), Request("e1"), Beat("e1") },
+                Run("c1 Nope", "c1 SendConnectionGuid no-guid", "c1 connect", $"c1 SendConnectionGuid {paired}", "c1 reconnect",
+                    "c1 disconnect", "e1 connect", $"e1 SendConnectionGuid {paired}", $"x1 AddNoahClient {paired}"));
         }
 
         [Fact]

@@ -196,6 +196,11 @@ namespace SignalREvents
 
         public override Task OnDisconnected(bool stopCalled)
         {
+            lock (clientsLock)
+            {
+                clients.RemoveAll(c => c.ConnectionId == this.Context.ConnectionId);
+            }
+
             return base.OnDisconnected(stopCalled);
         }
     }
