@@ -78,8 +78,7 @@ namespace SignalREvents
 
             lock (clientsLock)
             {
-                var client = new ClientCoupling(connectionId, null);
-                clients.Add(client);
+                clients.Add(new ClientCoupling(connectionId, null));
             }
 
             ///This will send a request to the client for the client GUID
