@@ -6,7 +6,7 @@ using Xunit;
 namespace SignalREvents.Tests
 {
     /// <summary>
-    /// One test a job of the hub, each run through the start: lines go to its standard input, and the
+    /// Tests of the hub's calls, each run through the start: lines go to its standard input, and the
     /// calls delivered to clients are read from its standard output.
     /// </summary>
     public class EventHubTests
